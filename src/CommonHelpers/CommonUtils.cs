@@ -110,12 +110,12 @@ namespace CommonHelpers
 
         public static string SafeSplitAndGetFirst(string input, int count, params char[] c)
         {
-            return SafeSplit(input, count, c).FirstOrDefault();
+            return SafeSplit(input, count, c)?.FirstOrDefault();
         }
 
         public static string SafeSplitAndGetFirst(string input, params char[] c)
         {
-            return SafeSplit(input, c).FirstOrDefault();
+            return SafeSplit(input, c)?.FirstOrDefault();
         }
 
         #endregion
@@ -138,12 +138,12 @@ namespace CommonHelpers
 
         public static string SafeSplitAndGetLast(string input, int count, params char[] c)
         {
-            return SafeSplit(input, count, c).LastOrDefault();
+            return SafeSplit(input, count, c)?.LastOrDefault();
         }
 
         public static string SafeSplitAndGetLast(string input, params char[] c)
         {
-            return SafeSplit(input, c).LastOrDefault();
+            return SafeSplit(input, c)?.LastOrDefault();
         }
 
         #endregion
