@@ -12,7 +12,7 @@ namespace CommonHelpers.Tests
         {
             var parser = new TagParser(Date, new object[] { "東京", 12 });
 
-            Assert.Equal("20260304-東京-12", parser.ReplaceTags("{SYSDATE:yyyyMMdd}-{0}-{1}"));
+            Assert.Equal(Date.ToString("yyyyMMdd") + "-東京-12", parser.ReplaceTags("{SYSDATE:yyyyMMdd}-{0}-{1}"));
             Assert.Equal("[" + Date.ToString() + "]", parser.ReplaceTags("[{SYSDATE}]"));
         }
 
