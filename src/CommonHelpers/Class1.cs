@@ -294,7 +294,7 @@ namespace CommonHelpers {
 								Data.Remove(x);
 							}
 						}
-						else if(x.Value.Equals(value)){
+						else if(Equals(x.Value, value)){
 							Data.Remove(x);
 						}
 					});
@@ -448,7 +448,7 @@ namespace CommonHelpers {
 						bool containsAll = true;
 						foreach(var sk in subkeys) {
 							if(obj[sk] != null) {
-								if(!f[sk].Equals(obj[sk])) {
+								if(!obj[sk].Equals(f[sk])) {
 									containsAll = false;
 									break;
 								}
@@ -502,7 +502,7 @@ namespace CommonHelpers {
 			StringBuilder builder = new StringBuilder();
 			builder.Append("<Data>");
 			if(Key != null) {
-				builder.Append("<Key>").Append(Key).Append("</Key>");
+				builder.Append("<Key>").Append(SecurityElement.Escape(Key)).Append("</Key>");
 			}
 			if(Value != null && CommonUtils.IsListNullOrEmpty(Data)) {
 				string value = SecurityElement.Escape(Value.ToString());

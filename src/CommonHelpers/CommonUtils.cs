@@ -313,7 +313,7 @@ namespace CommonHelpers
             int outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToInt(input);
+                outputValue = HexToInt(input, defaultValue);
             else if (int.TryParse(input, out outputValue) == false)
             {
                 uint tmp;
@@ -338,7 +338,7 @@ namespace CommonHelpers
             long outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToInt64(input);
+                outputValue = HexToInt64(input, defaultValue);
             else if (long.TryParse(input, out outputValue) == false)
             {
                 ulong tmp;
@@ -363,7 +363,7 @@ namespace CommonHelpers
             uint outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToUInt(input);
+                outputValue = HexToUInt(input, defaultValue);
             else if (uint.TryParse(input, out outputValue) == false)
             {
                 int tmp;
@@ -388,7 +388,7 @@ namespace CommonHelpers
             ulong outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToUInt64(input);
+                outputValue = HexToUInt64(input, defaultValue);
             else if (ulong.TryParse(input, out outputValue) == false)
             {
                 long tmp;
@@ -413,7 +413,7 @@ namespace CommonHelpers
             short outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToShort(input);
+                outputValue = HexToShort(input, defaultValue);
             else if (short.TryParse(input, out outputValue) == false)
             {
                 ushort tmp;
@@ -438,7 +438,7 @@ namespace CommonHelpers
             ushort outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToUShort(input);
+                outputValue = HexToUShort(input, defaultValue);
             else if (ushort.TryParse(input, out outputValue) == false)
             {
                 short tmp;
@@ -463,7 +463,7 @@ namespace CommonHelpers
             byte outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToByte(input);
+                outputValue = HexToByte(input, defaultValue);
             else if (byte.TryParse(input, out outputValue) == false)
             {
                 sbyte tmp;
@@ -488,7 +488,7 @@ namespace CommonHelpers
             sbyte outputValue;
 
             if (ContainsHexKeyword(input))
-                outputValue = HexToSByte(input);
+                outputValue = HexToSByte(input, defaultValue);
             else if (sbyte.TryParse(input, out outputValue) == false)
             {
                 byte tmp;
@@ -1068,7 +1068,7 @@ namespace CommonHelpers
             if (exam == null)
                 return false;
 
-            return values.Any(x => x.Equals(exam));
+            return values.Any(x => Equals(x, exam));
         }
 
         public static bool Any<T>(Func<T, bool> exam, params T[] values)
@@ -1296,7 +1296,8 @@ namespace CommonHelpers
                 isFirst = false;
             }
 
-            return true;
+            // "-"や"."だけの場合は数値としない
+            return exam.Any(Char.IsNumber);
         }
 
         /// <summary>
@@ -1812,7 +1813,7 @@ namespace CommonHelpers
             for (int i = 0; i < list1.Count; i++)
             {
                 // 一つでも差異があるかどうか
-                if (!list1[i].Equals(list2[i]))
+                if (!Equals(list1[i], list2[i]))
                     return false;
             }
 
@@ -2141,13 +2142,14 @@ namespace CommonHelpers
             if (length1 == 0)
                 return null;
 
-            int length2 = jagArray.ElementAt(0).Count();
+            // 一番長い行に合わせ、足りない要素は既定値にする
+            int length2 = jagArray.Max(x => x.Count());
             T[,] retVal = new T[length2, length1];
             for (int i = 0; i < length1; i++)
             {
                 for (int j = 0; j < length2; j++)
                 {
-                    var obj = jagArray.ElementAt(i).ElementAt(j);
+                    var obj = jagArray.ElementAt(i).ElementAtOrDefault(j);
                     retVal[j, i] = obj;
                 }
             }
@@ -2173,7 +2175,7 @@ namespace CommonHelpers
                 {
                     if ((tuple.Item1 != null) || (input != null))
                     {
-                        if (!tuple.Item1.Equals(input))
+                        if (!Equals(tuple.Item1, input))
                             continue;
                     }
                     output = tuple.Item2;
@@ -2533,20 +2535,24 @@ namespace CommonHelpers
         {
             try
             {
+                // 負の値は、切り捨てた整数部の2の補数と、正の小数部に分けて変換する
+                if (data < 0)
+                {
+                    long floor = (long)Math.Floor(data);
+                    return floor.ToString("X") + FloatToHex(data - floor).Substring(1);
+                }
+
                 StringBuilder buffer = new StringBuilder();
                 int i = 0;
-                bool isNegative = data < 0;
                 do
                 {
-                    var s = data.ToString().Split(new char[] { '.' });
+                    var s = data.ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' });
                     long a = long.Parse(s[0]);
-                    if (a < 0) a--;
-                    else if (isNegative) a = 15 - a;
                     if (i == 1) buffer.Append(".");
                     buffer.Append(a.ToString("X"));
                     if (s.Length > 1)
                     {
-                        data = float.Parse("0." + s[1]);
+                        data = float.Parse("0." + s[1], CultureInfo.InvariantCulture);
                         data *= 16.0f;
                     }
                     else data = 0;
@@ -2570,20 +2576,24 @@ namespace CommonHelpers
         {
             try
             {
+                // 負の値は、切り捨てた整数部の2の補数と、正の小数部に分けて変換する
+                if (data < 0)
+                {
+                    long floor = (long)Math.Floor(data);
+                    return floor.ToString("X") + DoubleToHex(data - floor).Substring(1);
+                }
+
                 StringBuilder buffer = new StringBuilder();
                 int i = 0;
-                bool isNegative = data < 0;
                 do
                 {
-                    var s = data.ToString().Split(new char[] { '.' });
+                    var s = data.ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' });
                     long a = long.Parse(s[0]);
-                    if (a < 0) a--;
-                    else if (isNegative) a = 15 - a;
                     if (i == 1) buffer.Append(".");
                     buffer.Append(a.ToString("X"));
                     if (s.Length > 1)
                     {
-                        data = double.Parse("0." + s[1]);
+                        data = double.Parse("0." + s[1], CultureInfo.InvariantCulture);
                         data *= 16.0;
                     }
                     else data = 0;
@@ -2607,20 +2617,24 @@ namespace CommonHelpers
         {
             try
             {
+                // 負の値は、切り捨てた整数部の2の補数と、正の小数部に分けて変換する
+                if (data < 0)
+                {
+                    long floor = (long)Math.Floor(data);
+                    return floor.ToString("X") + DecimalToHex(data - floor).Substring(1);
+                }
+
                 StringBuilder buffer = new StringBuilder();
                 int i = 0;
-                bool isNegative = data < 0;
                 do
                 {
-                    var s = data.ToString().Split(new char[] { '.' });
+                    var s = data.ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' });
                     long a = long.Parse(s[0]);
-                    if (a < 0) a--;
-                    else if (isNegative) a = 15 - a;
                     if (i == 1) buffer.Append(".");
                     buffer.Append(a.ToString("X"));
                     if (s.Length > 1)
                     {
-                        data = decimal.Parse("0." + s[1]);
+                        data = decimal.Parse("0." + s[1], CultureInfo.InvariantCulture);
                         data *= 16.0m;
                     }
                     else data = 0;
@@ -2769,7 +2783,7 @@ namespace CommonHelpers
 
                 if (asm != null)
                 {
-                    List<Type> types = asm.GetTypes().Where(y => y.GetInterfaces().Contains(typeof(T))).ToList();
+                    List<Type> types = asm.GetTypes().Where(y => !y.IsAbstract && y.GetInterfaces().Contains(typeof(T))).ToList();
                     ItemList.AddRange(types.Select(z => (T)asm.CreateInstance(z.FullName)).ToList());
                 }
             }
@@ -2794,7 +2808,7 @@ namespace CommonHelpers
 
                 if (asm != null)
                 {
-                    List<Type> types = asm.GetTypes().Where(y => y.IsSubclassOf(typeof(T))).ToList();
+                    List<Type> types = asm.GetTypes().Where(y => !y.IsAbstract && y.IsSubclassOf(typeof(T))).ToList();
                     ItemList.AddRange(types.Select(z => (T)asm.CreateInstance(z.FullName)).ToList());
                 }
             }
@@ -2923,7 +2937,8 @@ namespace CommonHelpers
             baseDir = baseDir.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
             subDir = subDir.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
 
-            return subDir.StartsWith(baseDir);
+            // 区切り文字まで比べて、名前の先頭が同じだけの隣のフォルダを配下としない
+            return (subDir + Path.DirectorySeparatorChar).StartsWith(baseDir.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
         }
 
         /// <summary>
@@ -2952,7 +2967,7 @@ namespace CommonHelpers
         }
 
         /// <summary>
-        /// ディレクトリをコピーする。コピーできなかったファイルは無視する
+        /// ディレクトリをコピーする。コピーできなかったファイルがあれば例外を投げる
         /// </summary>
         /// <param name="sourceDirName">コピー元</param>
         /// <param name="destDirName">コピー先</param>
@@ -2968,14 +2983,8 @@ namespace CommonHelpers
 
             foreach (FileInfo file in dir.GetFiles())
             {
-                try
-                {
-                    string destFileName = Path.Combine(destDirName, file.Name);
-                    file.CopyTo(destFileName, true);
-                }
-                catch
-                {
-                }
+                string destFileName = Path.Combine(destDirName, file.Name);
+                file.CopyTo(destFileName, true);
             }
 
             if (copySubDirs)
@@ -3041,7 +3050,7 @@ namespace CommonHelpers
 
             if (path.ToUpper().StartsWith(rootPath.ToUpper()))
             {
-                int rootLength = new DirectoryInfo(rootPath).FullName.Length;
+                int rootLength = rootPath.Length;
                 string retVal = SafeSubstring(path, rootLength);
                 if (retVal != null)
                     retVal = retVal.Trim(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
@@ -3552,7 +3561,9 @@ namespace CommonHelpers
             }
             catch
             {
-                MoveDirectory(oldName, original);
+                // 一時フォルダに移動した場合だけ元に戻す（同じ場所への移動はファイルを削除してしまう）
+                if (oldName != original)
+                    MoveDirectory(oldName, original);
                 throw;
             }
         }
@@ -3660,7 +3671,7 @@ namespace CommonHelpers
         {
             var exWin = ex as System.ComponentModel.Win32Exception ?? ex.InnerException as System.ComponentModel.Win32Exception;
 
-            return (exWin != null) ? exWin.ErrorCode : -2138566655;
+            return (exWin != null) ? exWin.NativeErrorCode : -2138566655;
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ namespace CommonHelpers.Tests
             public string Note { get; set; }
 
             [CSVColumn("区分", Option = "S1")]
+            [CSVColumn("区分", Option = "S3")]
             public string Kind { get; set; }
 
             public string NotAColumn { get; set; }
@@ -55,6 +56,7 @@ namespace CommonHelpers.Tests
             Assert.Equal(new List<string> { "名前", "区分" }, CSVSerializer.GetCSVColumnNameList(typeof(Item), true));
             Assert.Equal(new List<string> { "名前", "メモ" }, CSVSerializer.GetCSVColumnNameList(typeof(Item), false, "S2"));
             Assert.Equal(new List<string> { "名前", "区分" }, CSVSerializer.GetCSVColumnNameList(typeof(Item), true, "S1"));
+            Assert.Equal(new List<string> { "名前", "区分" }, CSVSerializer.GetCSVColumnNameList(typeof(Item), true, "S3"));
         }
 
         [Fact]

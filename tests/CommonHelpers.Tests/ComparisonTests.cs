@@ -42,6 +42,9 @@ namespace CommonHelpers.Tests
             Assert.Null(CommonUtils.Coalesce(null, "", null));
             Assert.Null(CommonUtils.Coalesce((object)null, null));
             Assert.Null(CommonUtils.Coalesce<int?>(null, null));
+            Assert.True(CommonUtils.Any("a", null, "a"));
+            Assert.True(CommonUtils.ListEquals(new List<string> { null }, new List<string> { null }));
+            Assert.Equal("y", CommonUtils.ConvertValues("b", Tuple.Create((string)null, "x"), Tuple.Create("b", "y")));
         }
 
         [Fact]

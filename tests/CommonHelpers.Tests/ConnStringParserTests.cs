@@ -45,7 +45,7 @@ namespace CommonHelpers.Tests
             parser["Brace"] = "{x";
             parser["All"] = "{'\"";
             parser["Plain"] = "v";
-            parser["Empty"] = null;
+            parser["Empty"] = "";
 
             var back = new ConnStringParser(parser.ToString());
 

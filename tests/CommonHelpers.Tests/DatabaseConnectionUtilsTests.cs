@@ -13,6 +13,7 @@ namespace CommonHelpers.Tests
             Assert.Equal("srv", DatabaseConnectionUtils.GetAdoOptionValue(Source, "data source"));
             Assert.Equal("\"a;b\"", DatabaseConnectionUtils.GetAdoOptionValue(Source, "PASSWORD"));
             Assert.Equal("9", DatabaseConnectionUtils.GetAdoOptionValue(Source, "last"));
+            Assert.Equal("ab==", DatabaseConnectionUtils.GetAdoOptionValue("Key=ab==;Last=9", "key"));
             Assert.Equal("Provider=SQLOLEDB;Last=9", DatabaseConnectionUtils.GetAdoOtherParameter(Source, new List<string> { "data source", "Password", "empty" }));
         }
 

@@ -66,6 +66,21 @@ namespace CommonHelpers.Tests
         }
 
         [Fact]
+        public void RenameFolderThatCannotCopyAFileThrowsAndKeepsTheOriginal()
+        {
+            MakeFile("dir/a.txt", "1");
+            string locked = MakeFile("dir/b.txt", "2");
+
+            using (new FileStream(locked, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                Assert.ThrowsAny<IOException>(() => CommonUtils.RenameFolder(Path.Combine(TempDir, "dir"), Path.Combine(TempDir, "folder")));
+            }
+
+            Assert.Equal("1", File.ReadAllText(Path.Combine(TempDir, "dir", "a.txt")));
+            Assert.Equal("2", File.ReadAllText(locked));
+        }
+
+        [Fact]
         public void MoveDirectoryMovesEverythingAndRemovesTheSource()
         {
             MakeFile("from/a.txt", "1");

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -45,20 +44,15 @@ namespace CommonHelpers.Tests
             Assert.Equal("FFFFFFFF", CommonUtils.UIntToHex(uint.MaxValue));
             Assert.Equal("FFFFFFFFFFFFFFFF", CommonUtils.Int64ToHex(-1));
             Assert.Equal("10", CommonUtils.UInt64ToHex(16));
+            Assert.Equal("1.8", CommonUtils.FloatToHex(1.5f));
+            Assert.Equal("2.4", CommonUtils.DoubleToHex(2.25));
+            Assert.Equal("A.C", CommonUtils.DecimalToHex(10.75m));
 
-            // 小数の変換は"."区切りの文字列を前提にしているため、カルチャを固定する
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            try
-            {
-                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-                Assert.Equal("1.8", CommonUtils.FloatToHex(1.5f));
-                Assert.Equal("2.4", CommonUtils.DoubleToHex(2.25));
-                Assert.Equal("A.C", CommonUtils.DecimalToHex(10.75m));
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            // 負の値は整数部の2の補数と正の小数部になり、HexTo*で元に戻る
+            Assert.Equal("FFFFFFFFFFFFFFFF.8", CommonUtils.FloatToHex(-0.5f));
+            Assert.Equal("FFFFFFFFFFFFFFFE.8", CommonUtils.DoubleToHex(-1.5));
+            Assert.Equal("FFFFFFFFFFFFFFFE", CommonUtils.DecimalToHex(-2m));
+            Assert.Equal(-1.5, CommonUtils.HexToDouble(CommonUtils.DoubleToHex(-1.5)));
         }
 
         [Fact]
@@ -101,11 +95,11 @@ namespace CommonHelpers.Tests
         {
             var win32 = new Win32Exception(5);
 
-            Assert.Equal(win32.ErrorCode, CommonUtils.GetErrorCode(win32));
-            Assert.Equal(win32.ErrorCode, CommonUtils.GetErrorCode(new InvalidOperationException("外側", win32)));
+            Assert.Equal(5, CommonUtils.GetErrorCode(win32));
+            Assert.Equal(5, CommonUtils.GetErrorCode(new InvalidOperationException("外側", win32)));
             Assert.Equal(-2138566655, CommonUtils.GetErrorCode(new IOException()));
             Assert.Equal("80881001", CommonUtils.GetErrorCodeHex(new IOException()));
-            Assert.Equal(win32.ErrorCode.ToString("X8"), CommonUtils.GetErrorCodeHex(win32));
+            Assert.Equal("00000005", CommonUtils.GetErrorCodeHex(win32));
             Assert.Equal("0000002A", CommonUtils.GetErrorCodeHex(42u));
         }
     }

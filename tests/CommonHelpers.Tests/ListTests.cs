@@ -81,6 +81,9 @@ namespace CommonHelpers.Tests
             Assert.Equal(3, squared.GetLength(0));
             Assert.Equal(2, squared.GetLength(1));
             Assert.Equal(new[] { 1, 4, 3, 6 }, new[] { squared[0, 0], squared[0, 1], squared[2, 0], squared[2, 1] });
+
+            int[,] ragged = CommonUtils.JaggedArrayToSquaredArray(new List<List<int>> { new List<int> { 1 }, new List<int> { 2, 3 } });
+            Assert.Equal(new[] { 1, 0, 2, 3 }, new[] { ragged[0, 0], ragged[1, 0], ragged[0, 1], ragged[1, 1] });
             Assert.Null(CommonUtils.JaggedArrayToSquaredArray(new List<List<int>>()));
             Assert.Null(CommonUtils.JaggedArrayToSquaredArray<int>(null));
         }

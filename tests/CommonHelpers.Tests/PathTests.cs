@@ -45,6 +45,7 @@ namespace CommonHelpers.Tests
             Assert.True(CommonUtils.IsSubDir(Root + Path.DirectorySeparatorChar, sub));
             Assert.True(CommonUtils.IsSubDir(Root, sub));
             Assert.False(CommonUtils.IsSubDir(Path.Combine(Root, "other"), sub));
+            Assert.False(CommonUtils.IsSubDir(Path.Combine(Root, "su"), sub));
             Assert.False(CommonUtils.IsSubDir(null, sub));
 
             Assert.Equal(Path.Combine("sub", "c.txt"), CommonUtils.GetPathFromRootPath(sub, Root));

@@ -20,6 +20,15 @@ namespace CommonHelpers.Tests
         public string Greet() { return "こんばんは"; }
     }
 
+    public abstract class GreeterBase : IGreeter
+    {
+        public abstract string Greet();
+    }
+
+    public interface IPoliteGreeter : IGreeter
+    {
+    }
+
     public abstract class ShapeBase
     {
         public abstract int Corners { get; }
@@ -33,6 +42,10 @@ namespace CommonHelpers.Tests
     public class Square : ShapeBase
     {
         public override int Corners { get { return 4; } }
+    }
+
+    public abstract class PolygonBase : ShapeBase
+    {
     }
 
     /// <summary>

@@ -98,6 +98,12 @@ namespace CommonHelpers.Tests
             tree.Delete(0);
             tree.Delete(5);
             Assert.Equal(new List<string> { "c" }, tree.SubKeys);
+
+            tree.Add("d", new[] { "k" });
+            tree.Delete("d.k", "v");
+            Assert.True(tree.Exists("d.k"));
+            tree.Delete("d.k", null);
+            Assert.False(tree.Exists("d.k"));
         }
 
         [Fact]
@@ -113,6 +119,10 @@ namespace CommonHelpers.Tests
             Assert.False(tree.Contains(probe));
             Assert.False(tree.Contains(new TreeCollection<string>("other")));
             Assert.False(tree.Contains(null));
+
+            var noValue = new TreeCollection<string>();
+            noValue.Add("user", new[] { "name" });
+            Assert.False(noValue.Contains(probe));
         }
 
         [Fact]

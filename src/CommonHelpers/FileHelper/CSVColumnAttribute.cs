@@ -2,6 +2,7 @@ using System;
 
 namespace CommonHelpers
 {
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class CSVColumnAttribute : Attribute
     {
         /// <summary>

@@ -22,10 +22,12 @@ namespace CommonHelpers
         {
             var ret = new List<PropertyNamePair>();
 
-            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) != null).ToList().ForEach(x =>
+            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.IsDefined(x, typeof(CSVColumnAttribute))).ToList().ForEach(x =>
             {
-                var attribute = Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) as CSVColumnAttribute;
-                ret.Add(new PropertyNamePair(x, attribute.Name));
+                foreach (CSVColumnAttribute attribute in Attribute.GetCustomAttributes(x, typeof(CSVColumnAttribute)))
+                {
+                    ret.Add(new PropertyNamePair(x, attribute.Name));
+                }
             });
 
             return ret;
@@ -39,9 +41,9 @@ namespace CommonHelpers
         {
             var ret = new List<String>();
 
-            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) != null).ToList().ForEach(x =>
+            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.IsDefined(x, typeof(CSVColumnAttribute))).ToList().ForEach(x =>
             {
-                var attribute = Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) as CSVColumnAttribute;
+                var attribute = Attribute.GetCustomAttributes(x, typeof(CSVColumnAttribute)).FirstOrDefault() as CSVColumnAttribute;
                 if (attribute != null)
                 {
                     if (!onlyForDisplay || attribute.ShowSelectionList)
@@ -63,10 +65,9 @@ namespace CommonHelpers
         {
             var ret = new List<String>();
 
-            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) != null).ToList().ForEach(x =>
+            type.GetProperties().Where(x => x.CanWrite && x.CanRead && Attribute.IsDefined(x, typeof(CSVColumnAttribute))).ToList().ForEach(x =>
             {
-                var attribute = Attribute.GetCustomAttribute(x, typeof(CSVColumnAttribute)) as CSVColumnAttribute;
-                if (attribute != null)
+                foreach (CSVColumnAttribute attribute in Attribute.GetCustomAttributes(x, typeof(CSVColumnAttribute)))
                 {
                     if (!onlyForDisplay || attribute.ShowSelectionList)
                     {
@@ -108,9 +109,9 @@ namespace CommonHelpers
                     // ヘッダ
                     {
                         StringBuilder sb = new StringBuilder();
-                        header.ToList().ForEach(x =>
+                        propertyNamePairs.ForEach(x =>
                         {
-                            sb.Append(x).Append(",");
+                            sb.Append(x.ColName).Append(",");
                         });
 
                         if (sb.Length > 0) { sb.Remove(sb.Length - 1, 1); }
@@ -161,9 +162,9 @@ namespace CommonHelpers
                     // ヘッダ
                     {
                         StringBuilder sb = new StringBuilder();
-                        header.ToList().ForEach(x =>
+                        propertyNamePairs.ForEach(x =>
                         {
-                            sb.Append(x).Append(",");
+                            sb.Append(x.ColName).Append(",");
                         });
 
                         if (sb.Length > 0) { sb.Remove(sb.Length - 1, 1); }

@@ -164,6 +164,11 @@ namespace CommonHelpers
                 {
                     throw new ArgumentException();
                 }
+                if (value == null)
+                {
+                    this.Remove(tmp);
+                    return;
+                }
                 this._optionMap[new OptionKey(tmp)] = value;
             }
         }
@@ -350,6 +355,7 @@ namespace CommonHelpers
                             {
                                 case '\0':  // read to string-end.
                                 case ';':   // read to ';'
+                                    this.RemoveLeftWhitespace(queue);
                                     return valueSb.ToString().Substring(1, valueSb.Length - 2);
                                 default:    // In case of that end escape-bracket dose not appear.
                                     throw new ArgumentException("There is no ending-bracket corresponding to the opening-bracket.");
@@ -422,6 +428,11 @@ namespace CommonHelpers
             List<char> escapeChar = new List<char> { '{', '"', '\'' };
             foreach (var ch in tmp)
             {
+                // '}'を含む値は{..}で囲めない
+                if (ch == '}')
+                {
+                    escapeChar.Remove('{');
+                }
                 if ((index = escapeChar.IndexOf(ch)) >= 0)
                 {
                     escapeChar.Remove(ch);

@@ -28,7 +28,8 @@ namespace CommonHelpers
                     quotFlag = !quotFlag;
                 }
 
-                if (c == '=' && !quotFlag)
+                // 値の中の'='は値の一部として扱う
+                if (c == '=' && !quotFlag && !equalFlag)
                 {
                     equalFlag = true;
                 }

@@ -385,7 +385,7 @@ namespace CommonHelpers
                     int nFileSize = 0;
                     if (CutFileSize(ref data, out nFileSize) == false)
                     {
-                        return nFileSize;
+                        return 0;
                     }
 
 
