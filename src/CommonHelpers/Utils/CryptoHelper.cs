@@ -203,7 +203,7 @@ namespace CommonHelpers
         /// <returns>ブロックサイズ（256bit = 32byte）の乱数配列</returns>
         private static byte[] GenerateRandomBytes()
         {
-            byte[] bs = new byte[256 / 8];
+            byte[] bs = new byte[BlockSizeBits / 8];
             using (RNGCryptoServiceProvider rngProvider = new RNGCryptoServiceProvider())
             {
                 rngProvider.GetBytes(bs);
@@ -287,22 +287,20 @@ namespace CommonHelpers
         //データ最後にファイルサイズを付加
         private static void AddFileSize(ref Byte[] byteBuff , int nFileSize)
         {
-            MemoryStream ms = new MemoryStream((int)(nFileSize + 16));
+            MemoryStream ms = new MemoryStream(nFileSize + 16);
             ms.Write(byteBuff, 0, byteBuff.Length);
 
             Byte[] byteOne = new Byte[] { 0xFF, 0xFF, 0xFF, 0xFF };
 
             ms.Write(byteOne, 0, byteOne.Length);
 
-            byte [] nFileSize4B = BitConverter.GetBytes((long)(nFileSize));
-            ms.Write(nFileSize4B,0,nFileSize4B.Length);
+            byte [] sizeBytes = BitConverter.GetBytes((long)(nFileSize));
+            ms.Write(sizeBytes,0,sizeBytes.Length);
 
             ms.Write(byteOne, 0, byteOne.Length);
 
 
-            Byte[] newbyteBuff = ms.ToArray();
-
-            byteBuff = newbyteBuff;
+            byteBuff = ms.ToArray();
 
             ms.Close();
         }
