@@ -1644,13 +1644,13 @@ namespace CommonHelpers
         /// <returns>文字列の配列に変換した結果</returns>
         public static string[] ArrayToStringArray(Array input)
         {
-            var var = new string[input.Length];
+            var strArray = new string[input.Length];
             for (int i = 0; i < input.Length; i++)
             {
-                var[i] = SafeToString(input.GetValue(i));
+                strArray[i] = SafeToString(input.GetValue(i));
             }
 
-            return var;
+            return strArray;
         }
 
         /// <summary>
@@ -1991,16 +1991,16 @@ namespace CommonHelpers
                 return fileName;
 
             // ドット区切り文字の位置
-            var lastCommaPos = fileName.LastIndexOf(".");
+            var lastDotPos = fileName.LastIndexOf(".");
 
             // ディレクトリ区切り文字の位置
             var lastSlasPos = fileName.LastIndexOf("/");
             var lastBackSlasPos = fileName.LastIndexOf("\\");
 
             // ドットの位置がスラの位置より後にある場合は、今ある拡張子を変更する
-            if ((lastSlasPos < lastCommaPos) && (lastBackSlasPos < lastCommaPos))
+            if ((lastSlasPos < lastDotPos) && (lastBackSlasPos < lastDotPos))
             {
-                return SafeSubstring(fileName, 0, lastCommaPos) + extension;
+                return SafeSubstring(fileName, 0, lastDotPos) + extension;
             }
             else
             {
@@ -2068,8 +2068,8 @@ namespace CommonHelpers
         /// <returns>トゥルーフォルス</returns>
         public static bool EqualsWithoutCase(string a1, string a2)
         {
-            var k = (a1 ?? null) == null ? null : a1.ToUpper();
-            var k2 = (a2 ?? null) == null ? null : a2.ToUpper();
+            var k = a1 == null ? null : a1.ToUpper();
+            var k2 = a2 == null ? null : a2.ToUpper();
             return k == k2;
         }
 
@@ -2436,7 +2436,7 @@ namespace CommonHelpers
 
             decimal ret;
             string[] val = hex.Split(new char[] { '.' });
-            ret = (decimal)HexToInt64(val[0], 0);
+            ret = HexToInt64(val[0], 0);
             if (val.Length > 1)
             {
                 var v = (decimal)(HexToInt64(val[1], 0) / Math.Pow(16.0, val[1].Length));
@@ -3050,8 +3050,7 @@ namespace CommonHelpers
 
             if (path.ToUpper().StartsWith(rootPath.ToUpper()))
             {
-                int rootLength = rootPath.Length;
-                string retVal = SafeSubstring(path, rootLength);
+                string retVal = SafeSubstring(path, rootPath.Length);
                 if (retVal != null)
                     retVal = retVal.Trim(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
@@ -3219,7 +3218,7 @@ namespace CommonHelpers
             if (dst == null)
                 dst = new List<T>();
 
-            (dst).AddRange(src);
+            dst.AddRange(src);
         }
 
         public static void SafeAddList<T>(ref List<T> dst, T src)
@@ -3227,7 +3226,7 @@ namespace CommonHelpers
             if (dst == null)
                 dst = new List<T>();
 
-            (dst).Add(src);
+            dst.Add(src);
         }
 
         #endregion

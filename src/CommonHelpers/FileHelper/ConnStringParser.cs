@@ -423,7 +423,6 @@ namespace CommonHelpers
                 return EscapeType.None;
             }
 
-            int index;
             bool match = false;
             List<char> escapeChar = new List<char> { '{', '"', '\'' };
             foreach (var ch in tmp)
@@ -433,7 +432,7 @@ namespace CommonHelpers
                 {
                     escapeChar.Remove('{');
                 }
-                if ((index = escapeChar.IndexOf(ch)) >= 0)
+                if (escapeChar.IndexOf(ch) >= 0)
                 {
                     escapeChar.Remove(ch);
                     match = true;
